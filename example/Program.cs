@@ -137,9 +137,11 @@ public static class Scenes
         (@base.game_ui, @base.cam_look, @base.cam) = (ui, look.transform, main.transform);
         cam.weapon_con = @base;
 
-        ui.car = Unit("car", 0, 30, 4, 0, 0, 15, 1, 5, 0, 2, 0);
-        ui.tank = Unit("tank", 1, 80, 2.5f, 0, 2, 20, 2, 12, 6, 1.5f, 0);
-        ui.plane = Unit("plane", 2, 40, 8, 15, 2, 25, 1.5f, 8, 8, 2, 1);
+        // The enemy's car, tank and plane are made like the player's.
+        GameObject Car(string name) => Unit(name, 0, 30, 4, 0, 0, 15, 1, 5, 0, 2, 0);
+        GameObject Tank(string name) => Unit(name, 1, 80, 2.5f, 0, 2, 20, 2, 12, 6, 1.5f, 0);
+        GameObject Plane(string name) => Unit(name, 2, 40, 8, 15, 2, 25, 1.5f, 8, 8, 2, 1);
+        (ui.car, ui.tank, ui.plane) = (Car("car"), Tank("tank"), Plane("plane"));
         ui.air = Unit("air", 3, 60, 6, 20, 2, 30, 3, 15, 15, 1.5f, 1);
         ui.ship = Unit("ship", 4, 200, 3, 25, 2, 40, 2, 30, 30, 1, 0.5f);
 
@@ -148,12 +150,7 @@ public static class Scenes
         var enemies = born.AddComponent<enemy_born>();
         enemies.@base = @base.gameObject;
         enemies.born_pos = new[] { Obj("born_pos", born, -15).transform, Obj("born_pos", born, 15).transform };
-        enemies.enemy_all = new[]
-        {
-            Unit("enemy car", 0, 30, 4, 0, 0, 15, 1, 5, 0, 2, 0),
-            Unit("enemy tank", 1, 80, 2.5f, 0, 2, 20, 2, 12, 6, 1.5f, 0),
-            Unit("enemy plane", 2, 40, 8, 15, 2, 25, 1.5f, 8, 8, 2, 1),
-        };
+        enemies.enemy_all = new[] { Car("enemy car"), Tank("enemy tank"), Plane("enemy plane") };
     }
 
     // The scene name, its time and time scale, then each active object indented under its parent.
