@@ -79,7 +79,7 @@ namespace UnityEngine
             foreach (var o in doomed.ToArray())
             {
                 if (o is GameObject g) Remove(g);
-                o.destroyed = true;
+                else o.destroyed = true;
             }
             doomed.Clear();
             Input.EndFrame();
