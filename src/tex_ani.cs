@@ -49,7 +49,8 @@ public class tex_ani : MonoBehaviour
 			transform.localEulerAngles = angles;
 		}
 
-		transform.forward = -UnityEngine.Camera.main.transform.forward;
+		// Faces the main camera and keeps the random spin about the line of sight.
+		transform.rotation = Quaternion.LookRotation(-UnityEngine.Camera.main.transform.forward) * Quaternion.Euler(0, 0, angles.z);
 	}
 	
 	public virtual   void Update () 
