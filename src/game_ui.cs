@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -60,10 +58,10 @@ public class game_ui : MonoBehaviour
         
         public virtual void Update()
         {
-            Ray v_002 = camera_ui.ScreenPointToRay(Input.mousePosition);
-            RaycastHit hitInfo = new RaycastHit();
+            Ray ray = camera_ui.ScreenPointToRay(Input.mousePosition);
+            RaycastHit hitInfo;
             // Buttons need colliders within 100 units of camera_ui.
-            if (Physics.Raycast(v_002, out hitInfo, (float)100))
+            if (Physics.Raycast(ray, out hitInfo, 100))
             {
                 // Spawn buttons fire on press. Pause, resume and menu fire on release.
                 if (Input.GetMouseButtonDown(0))
@@ -155,7 +153,7 @@ public class game_ui : MonoBehaviour
                 next_check -= Time.deltaTime;
             }
             // Shows the count against the cap, e.g. "354/600".
-            shuijing_text.text = RuntimeServices.op_Addition(shuijing.ToString(), "/600");
+            shuijing_text.text = shuijing + "/600";
         }
         
         /// <summary>
@@ -245,7 +243,6 @@ public class game_ui : MonoBehaviour
             // becomes active.
             new_clone.transform.parent = grounp_g;
             new_clone.SetActive(true);
-            yield break;
         }
         
         public virtual void check_button()
@@ -332,7 +329,6 @@ public class game_ui : MonoBehaviour
             yield return new WaitForSeconds(5);
             load.levelname = "start";
             Application.LoadLevel("load");
-            yield break;
         }
         
         public virtual void Main()

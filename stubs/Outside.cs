@@ -5,14 +5,6 @@ using System;
 
 namespace MScript { }
 
-namespace Boo.Lang.Runtime
-{
-    public static class RuntimeServices
-    {
-        public static string op_Addition(string lhs, string rhs) => lhs + rhs;
-    }
-}
-
 namespace UnityScript.Lang
 {
     public static class Extensions
