@@ -1,6 +1,5 @@
 using MScript;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class tex_ani : MonoBehaviour

@@ -5,14 +5,6 @@ using System;
 
 namespace MScript { }
 
-namespace UnityScript.Lang
-{
-    public static class Extensions
-    {
-        public static int get_length(Array array) => array.Length;
-    }
-}
-
 public enum AdMobAndroidAd { tablet_728x90 }
 
 public enum AdMobAdPlacement { BottomCenter }
