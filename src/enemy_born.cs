@@ -1,4 +1,3 @@
-using MScript;
 using UnityEngine;
 
 [System.Serializable]

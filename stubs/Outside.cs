@@ -1,9 +1,7 @@
-// Stand-ins for the code outside Unity that src/ calls: not the real libraries, only the members
-// that src/ uses. AdMobAndroid stands in for the AdMob ad plug-in, an ad service: it serves no ad,
-// keeps what it was asked and prints one line for each call.
+// Stand-in for the AdMob ad plug-in that src/admob.cs calls, an ad service: not the real plug-in,
+// only the members that src/ uses. It serves no ad, keeps what it was asked and prints one line for
+// each call.
 using System;
-
-namespace MScript { }
 
 public enum AdMobAndroidAd { tablet_728x90 }
 
