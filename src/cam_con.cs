@@ -111,8 +111,7 @@ public class cam_con : MonoBehaviour
                 // Pan direction is taken in camera space, then flattened to the ground plane so
                 // panning never moves the look point up or down.
                 cam_look.forward = transform.TransformDirection(new Vector3(move_dir.x, 0, move_dir.y));
-                Vector3 look_forward;
-                look_forward = cam_look.forward;
+                Vector3 look_forward = cam_look.forward;
                 look_forward.y = 0;
                 cam_look.forward = look_forward;
                 // Look point and camera move by the same world step, so their relative offset

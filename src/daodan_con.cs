@@ -19,8 +19,7 @@ public class daodan_con : MonoBehaviour
         // The missile always explodes when the timer ends, whether or not it has reached the
         // target.
         yield return new WaitForSeconds(0.7f + random_zhi);
-        var clone_air_bomb = default(GameObject);
-        clone_air_bomb = (GameObject)Instantiate(air_bomb, transform.position, transform.rotation);
+        GameObject clone_air_bomb = (GameObject)Instantiate(air_bomb, transform.position, transform.rotation);
         clone_air_bomb.SetActive(true);
         Destroy(gameObject);
     }

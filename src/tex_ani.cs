@@ -23,7 +23,7 @@ public class tex_ani : MonoBehaviour
 		parent_org.transform.localScale = scale;
 
 		Vector3 angles = transform.localEulerAngles;
-		if ((UnityEngine.Random.value > 0.5f))
+		if (UnityEngine.Random.value > 0.5f)
 		{
 			angles.y = 180;
 		}
@@ -54,14 +54,14 @@ public class tex_ani : MonoBehaviour
 	public virtual   void Update () 
 	{
 		bomb_time += Time.deltaTime;
-		index = ((int)(bomb_time * framesPerSecond));
+		index = (int)(bomb_time * framesPerSecond);
 		var size = new Vector2(1.0f / uvAnimationTileX, 1.0f / uvAnimationTileY);
 		var u = index % uvAnimationTileX;
 		var v = index / uvAnimationTileX;
 
 		// Tile rows count from the top. With 4x4 tiles, index 5 gives u 1, v 1 and offset (0.25,
 		// 0.5).
-		var offset = new Vector2((u) * size.x, (1.0f - size.y) - v * size.y);
+		var offset = new Vector2(u * size.x, (1.0f - size.y) - v * size.y);
 
 		renderer.material.SetTextureOffset("_MainTex", offset);
 		renderer.material.SetTextureScale("_MainTex", size);

@@ -111,8 +111,7 @@ public class weapon_con: MonoBehaviour{
                 cur_enemy = null;
         }
         if (!cur_enemy && hp > 0 && type != 5){ // 没有目标的话就直接搜索全场
-            GameObject[] enemy_list = null; //保存场上所有的敌人对象
-            enemy_list = GameObject.FindGameObjectsWithTag("enemy");
+            GameObject[] enemy_list = GameObject.FindGameObjectsWithTag("enemy"); //保存场上所有的敌人对象
            float smallest = Mathf.Infinity; // 无穷大的数值
 
             for (int i = 0; i < enemy_list.Length; i++) // 搜索
@@ -280,8 +279,7 @@ public class weapon_con: MonoBehaviour{
     {
         if (action == 2 && cur_enemy) //当目前行为是开火
         {
-            weapon_con enemy_con = null;
-            enemy_con = cur_enemy.GetComponent("weapon_con") as weapon_con; //获取敌人的角色属性 主要是专用攻击对象
+            weapon_con enemy_con = cur_enemy.GetComponent("weapon_con") as weapon_con; //获取敌人的角色属性 主要是专用攻击对象
 	        if (enemy_con.hp > 0 ) { //时刻检测对象，有时候敌人会突然死掉
                 // The height split uses y < 1, and the same test picks the explosion in
                 // weapon_effect.
@@ -332,8 +330,7 @@ public class weapon_con: MonoBehaviour{
         else if (type == 3) //战略轰炸机
         {
              daodan_con.target = cur_enemy;
-             GameObject clone_daodan = null;
-            clone_daodan = Instantiate(daodan , daodan.transform.position , daodan.transform.rotation) as GameObject;
+            GameObject clone_daodan = Instantiate(daodan , daodan.transform.position , daodan.transform.rotation) as GameObject;
             Vector3 daodan_pos = clone_daodan.transform.localPosition;
             daodan_pos.x += 1;
             clone_daodan.transform.localPosition = daodan_pos;
@@ -371,8 +368,7 @@ public class weapon_con: MonoBehaviour{
             // <= 0.
             if (hp <= 0)
                 if (type == 2 || type == 3 || type == 4) { //重型敌人 战略 空天伞直接爆炸
-                    GameObject clone_bomb_air = null;
-                    clone_bomb_air = Instantiate(bomb_air, this.transform.position, this.transform.rotation) as GameObject;
+                    GameObject clone_bomb_air = Instantiate(bomb_air, this.transform.position, this.transform.rotation) as GameObject;
                     clone_bomb_air.SetActive(true);
                     if (type == 4) { //连爆
                         yield return new WaitForSeconds(0.1f);
