@@ -4,7 +4,6 @@ using System.Collections;
 [System.Serializable]
 public class admob : MonoBehaviour
 {
-    public admob() {}
     /// <summary>
     /// Waits two seconds after init and refresh before creating the banner, so the banner is
     /// requested only after the plugin has started.
@@ -20,5 +19,4 @@ public class admob : MonoBehaviour
     {
         
     }
-    public virtual void Main() {}
 }

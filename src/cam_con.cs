@@ -20,7 +20,6 @@ public class cam_con : MonoBehaviour
     public float touch_length;
     public float startlength;
     public float touchlength;
-    public cam_con() {}
     public virtual void Start()
     {
         cam_dir = Vector2.zero;
@@ -212,5 +211,4 @@ public class cam_con : MonoBehaviour
         // Rotating first and then looking keeps the look point centered after orbiting.
         transform.LookAt(cam_look.position);
     }
-    public virtual void Main() {}
 }

@@ -15,7 +15,4 @@ public class childcount : MonoBehaviour
 	{
 		
 	}
-	public virtual   void Main () 
-	{
-	}
 }

@@ -9,7 +9,6 @@ public class daodan_con : MonoBehaviour
     public float speed;
     public Vector3 daodan_dir;
     public float random_zhi;
-    public daodan_con() {}
     public virtual IEnumerator Start()
     {
         random_zhi = Random.value;
@@ -34,5 +33,4 @@ public class daodan_con : MonoBehaviour
         // Keeps flying straight when the target is gone.
         transform.Translate(transform.forward * speed * Time.deltaTime, Space.World);
     }
-    public virtual void Main() {}
 }

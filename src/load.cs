@@ -16,7 +16,4 @@ public class load : MonoBehaviour
 	{
 		
 	}
-	public virtual   void Main () 
-	{
-	}
 }

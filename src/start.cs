@@ -18,7 +18,4 @@ public class start : MonoBehaviour
 			Application.LoadLevel("load");
 		}
 	}
-	public virtual   void Main () 
-	{
-	}
 }

@@ -77,7 +77,4 @@ public class tex_ani : MonoBehaviour
 	public virtual   void LateUpdate () 
 	{
 	}
-	public virtual   void Main () 
-	{
-	}
 }
